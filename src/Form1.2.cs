@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using System.IO.IsolatedStorage;
 using System.IO.Compression;
+using Globals = BRFEdit.Module1;
 
 namespace BRFEdit
 {
@@ -586,15 +587,7 @@ namespace BRFEdit
 				this.animSelection.Visible = true;
 				this.animTime.Minimum = 0;
 				std.KeyframeVector* keyframes = (std.KeyframeVector*)((byte*)this.currentAnimSet + 56);
-				int first = *(int*)((byte*)keyframes + 4);
-				if (first == 0)
-				{
-					this.animTime.Maximum = 0;
-				}
-				else
-				{
-					this.animTime.Maximum = *(int*)((byte*)keyframes + 8) - first >> 4;
-				}
+				this.animTime.Maximum = keyframes->keys.count;
 				this.cropAnimationBtn.Text = "Crop to Selection";
 			}
 			else

@@ -180,18 +180,6 @@ namespace BRFEdit {
 			}
 		}
 
-		/// <summary>
-		/// Clean up any resources being used.
-		/// </summary>
-		protected override void Dispose(bool disposing) {
-			// disposing is false on the finalizer path, where other managed objects such as the
-			// designer components must not be touched.
-			if(disposing) {
-				DisposeComponents();
-			}
-			base.Dispose(disposing);
-		}
-
 		private void DisposeComponents() {
 			if(components != null) {
 				components.Dispose();

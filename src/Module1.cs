@@ -1,0 +1,78 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace BRFEdit
+{
+	/// <summary>
+	/// The static globals of the native side: native memory, resource list helpers, input state
+	/// and the renderer's shader switches. Form1.2.cs knows this class as Globals.
+	/// </summary>
+	public static unsafe class Module1
+	{
+		public static bool shiftDown;
+
+		public static float speedCtr;
+
+		public static int lastSel;
+
+		/// <summary>Shaders on.</summary>
+		public static bool abe;
+
+		/// <summary>The renderer's active shader effect.</summary>
+		public static void* abh;
+
+		/// <summary>Where toggleShaders parks the effect while shaders are off.</summary>
+		public static void* abg;
+
+		public static void* @new(uint size)
+		{
+			return (void*)Marshal.AllocHGlobal((int)size);
+		}
+
+		/// <summary>Zeroed native memory.</summary>
+		public static void* bez(uint size)
+		{
+			byte* p = (byte*)@new(size);
+			for (uint i = 0; i < size; i++)
+			{
+				p[i] = 0;
+			}
+			return p;
+		}
+
+		public static void delete(void* p)
+		{
+			Marshal.FreeHGlobal((IntPtr)p);
+		}
+
+		public static void* aev(brf.ResourceCollection* c, int i)
+		{
+			return brf.ResourceCollection.get(c, i);
+		}
+
+		/// <summary>Swaps items a and b of a collection.</summary>
+		public static void aew(brf.ResourceCollection* c, int a, int b)
+		{
+			IntPtr item = c->items.data[a];
+			c->items.data[a] = c->items.data[b];
+			c->items.data[b] = item;
+		}
+
+		public static void SetCursorPos(int x, int y)
+		{
+			Cursor.Position = new System.Drawing.Point(x, y);
+		}
+
+		/// <summary>The renderer re-reads its options and its shader effect.</summary>
+		public static void bda(RenderD3D9* r)
+		{
+			r->effect = abe ? abh : null;
+		}
+
+		public static void bdc(RenderD3D9* r, int time, brf.Skeleton* skeleton, brf.SkeletonAnim* anim)
+		{
+			r->animateSkeleton(time, skeleton, anim);
+		}
+	}
+}
