@@ -114,6 +114,8 @@ namespace BRFEdit {
 						// two arguments follow "-f", no search runs.
 						if(num + 2 < count && count > 3) {
 							findMesh(fileArray[num], fileArray[i], fileArray[num + 2]);
+							num = num + 1;
+							i = i + 1;
 						}
 						else if(num + 1 < count) {
 							findMesh(fileArray[num], fileArray[i]);

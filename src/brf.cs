@@ -366,14 +366,15 @@ namespace brf
 			a.str(&b->name);
 			if (a is Reader)
 			{
-				for (string kind; (kind = a.tag(null)) != "end";)
+				for (string tag; (tag = a.tag(null)) != "end";)
 				{
-					Part* p = vector<Part>.push(&b->parts);
-					p->kind = Array.IndexOf(partKinds, kind);
-					if (p->kind < 0)
+					int kind = Array.IndexOf(partKinds, tag);
+					if (kind < 0)
 					{
-						throw new InvalidDataException("Unknown body part \"" + kind + "\"");
+						throw new InvalidDataException("Unknown body part \"" + tag + "\"");
 					}
+					Part* p = vector<Part>.push(&b->parts);
+					p->kind = kind;
 					part(a, p);
 				}
 				return;

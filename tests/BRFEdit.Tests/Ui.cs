@@ -31,7 +31,10 @@ namespace BRFEdit.Tests
 			Exception error = null;
 			ManualResetEventSlim done = new ManualResetEventSlim();
 			work.Add(() => { try { body(); } catch (Exception e) { error = e; } finally { done.Set(); } });
-			done.Wait();
+			if (!done.Wait(TimeSpan.FromSeconds(90)))
+			{
+				throw new TimeoutException("The UI thread did not finish the test: a window is waiting for an answer");
+			}
 			if (error != null)
 			{
 				ExceptionDispatchInfo.Capture(error).Throw();
@@ -133,6 +136,21 @@ namespace BRFEdit.Tests
 		public static Action<Form> Press(string text)
 		{
 			return f => Find<Button>(f, b => b.Text.Replace("&", "") == text).PerformClick();
+		}
+
+		/// <summary>Types a path into a file dialog and presses its button.</summary>
+		public static Action<Form> Choose(string path, string button)
+		{
+			return f =>
+			{
+				Find<ComboBox>(f, c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+				Press(button)(f);
+			};
+		}
+
+		public static string[] Items(Form1 form, string list)
+		{
+			return Get<ListBox>(form, list).Items.Cast<string>().ToArray();
 		}
 
 		public static T Find<T>(Control c, Func<T, bool> match) where T : Control
