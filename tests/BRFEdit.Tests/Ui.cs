@@ -148,6 +148,25 @@ namespace BRFEdit.Tests
 			};
 		}
 
+		/// <summary>Selects entry index of tab (0 meshes .. 5 shaders) as a click would.</summary>
+		public static void Select(Form1 form, int tab, int index)
+		{
+			Get<TabControl>(form, "resTab").SelectedIndex = tab;
+			ListBox list = Get<ListBox>(form, new[] { "meshList", "matList", "texList", "colList", "skelList", "shaderList" }[tab]);
+			list.ClearSelected();
+			list.SelectedIndex = index;
+		}
+
+		public static string Text(Form1 form, string control)
+		{
+			return Get<Control>(form, control).Text;
+		}
+
+		public static void Type(Form1 form, string control, string text)
+		{
+			Get<Control>(form, control).Text = text;
+		}
+
 		public static string[] Items(Form1 form, string list)
 		{
 			return Get<ListBox>(form, list).Items.Cast<string>().ToArray();
