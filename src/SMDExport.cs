@@ -129,6 +129,7 @@ namespace BRFEdit
 			cancel_btn.TabIndex = 2;
 			cancel_btn.Text = "Cancel";
 			cancel_btn.UseVisualStyleBackColor = true;
+			groupBox1.Controls.Add(customCheck);
 			groupBox1.Controls.Add(radioButton2);
 			groupBox1.Controls.Add(radioButton1);
 			groupBox1.Location = new System.Drawing.Point(117, 12);

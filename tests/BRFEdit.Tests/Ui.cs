@@ -125,6 +125,10 @@ namespace BRFEdit.Tests
 			{
 				text += " " + f.GetValue(c);
 			}
+			if (c is ListBox list)
+			{
+				text += " " + string.Join(" ", list.Items.Cast<object>());
+			}
 			foreach (Control child in c.Controls)
 			{
 				text += " " + Texts(child);
