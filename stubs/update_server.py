@@ -14,5 +14,8 @@ class Handler(BaseHTTPRequestHandler):
         self.end_headers()
         self.wfile.write(body)
 
+    def log_message(self, *args):
+        pass
+
 
 HTTPServer(("127.0.0.1", int(sys.argv[1])), Handler).serve_forever()

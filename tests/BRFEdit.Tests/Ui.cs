@@ -55,6 +55,17 @@ namespace BRFEdit.Tests
 			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
 		}
 
+		/// <summary>A pointer field's value, read by IL: Mono's reflection cannot read pointer fields.</summary>
+		public static unsafe void* Ptr(object o, string name)
+		{
+			System.Reflection.Emit.DynamicMethod get = new System.Reflection.Emit.DynamicMethod("get", typeof(IntPtr), new[] { typeof(object) }, o.GetType(), true);
+			System.Reflection.Emit.ILGenerator il = get.GetILGenerator();
+			il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
+			il.Emit(System.Reflection.Emit.OpCodes.Ldfld, o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic));
+			il.Emit(System.Reflection.Emit.OpCodes.Ret);
+			return (void*)((Func<object, IntPtr>)get.CreateDelegate(typeof(Func<object, IntPtr>)))(o);
+		}
+
 		public static void Set(object o, string name, object value)
 		{
 			o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
