@@ -40,7 +40,7 @@ namespace BRFEdit
 				result = Encoding.UTF8.GetString(output.ToArray()) + ex.GetType().Name + ": " + ex.Message + "\r\n";
 			}
 			output.SetLength(0);
-			textBox2.AppendText(">>> " + command + "\r\n" + result);
+			textBox2.AppendText((">>> " + command + "\n" + result).Replace("\r\n", "\n").Replace("\n", "\r\n"));
 			pythonCmdBox.Text = "";
 		}
 	}

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -58,11 +59,11 @@ namespace BRFEdit.Tests
 		/// <summary>A pointer field's value, read by IL: Mono's reflection cannot read pointer fields.</summary>
 		public static unsafe void* Ptr(object o, string name)
 		{
-			System.Reflection.Emit.DynamicMethod get = new System.Reflection.Emit.DynamicMethod("get", typeof(IntPtr), new[] { typeof(object) }, o.GetType(), true);
-			System.Reflection.Emit.ILGenerator il = get.GetILGenerator();
-			il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
-			il.Emit(System.Reflection.Emit.OpCodes.Ldfld, o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic));
-			il.Emit(System.Reflection.Emit.OpCodes.Ret);
+			DynamicMethod get = new DynamicMethod("get", typeof(IntPtr), new[] { typeof(object) }, o.GetType(), true);
+			ILGenerator il = get.GetILGenerator();
+			il.Emit(OpCodes.Ldarg_0);
+			il.Emit(OpCodes.Ldfld, o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic));
+			il.Emit(OpCodes.Ret);
 			return (void*)((Func<object, IntPtr>)get.CreateDelegate(typeof(Func<object, IntPtr>)))(o);
 		}
 
