@@ -69,12 +69,8 @@ namespace BRFEdit
 			{
 				foreach (string file in brfFiles(folder))
 				{
-					brf.ResourceCollection*[] lists;
-					try
-					{
-						lists = brf.Brf.read(file);
-					}
-					catch (Exception)
+					brf.ResourceCollection*[] lists = readOrNull(file);
+					if (lists == null)
 					{
 						continue;
 					}
@@ -107,6 +103,19 @@ namespace BRFEdit
 			string[] files = Directory.GetFiles(folder, "*.brf");
 			Array.Sort(files, StringComparer.Ordinal);
 			return files;
+		}
+
+		/// <summary>A file's collections, or null when it cannot be read.</summary>
+		private static unsafe brf.ResourceCollection*[] readOrNull(string file)
+		{
+			try
+			{
+				return brf.Brf.read(file);
+			}
+			catch (Exception)
+			{
+				return null;
+			}
 		}
 
 		private unsafe void showModInfo()
@@ -226,12 +235,8 @@ namespace BRFEdit
 		{
 			foreach (string file in brfFiles(folder))
 			{
-				brf.ResourceCollection*[] lists;
-				try
-				{
-					lists = brf.Brf.read(file);
-				}
-				catch (Exception)
+				brf.ResourceCollection*[] lists = readOrNull(file);
+				if (lists == null)
 				{
 					continue;
 				}

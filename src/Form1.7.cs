@@ -472,11 +472,8 @@ namespace BRFEdit
 			{
 				foreach (string file in brfFiles(folder))
 				{
-					try
-					{
-						lists = brf.Brf.read(file);
-					}
-					catch (Exception)
+					lists = readOrNull(file);
+					if (lists == null)
 					{
 						continue;
 					}

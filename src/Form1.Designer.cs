@@ -84,6 +84,7 @@ namespace BRFEdit
 			// Resource tabs and list tools
 			this.resTab = place(this, new TabControl(), "resTab", 0, 52, 240, 560);
 			this.resTab.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
+			this.resTab.Multiline = true;
 			ListBox[] lists = new ListBox[6];
 			TabPage[] pages = new TabPage[6];
 			string[] titles = { "Meshes", "Materials", "Textures", "Collision", "Skeletons", "Shaders" };
@@ -158,8 +159,11 @@ namespace BRFEdit
 			this.matFlagList = (CheckedListBox)matPanel.Controls["matFlagList"];
 			this.colourPickerBtn = (Button)matPanel.Controls["colourPickerBtn"];
 			this.setMat = (Button)matPanel.Controls["setMat"];
-			this.label38 = place(matPanel, new Label(), "label38", 4, 226, 40, 15, "Spec");
-			this.matEnviro2 = place(matPanel, new TextBox(), "matEnviro2", 46, 223, 58, 20);
+			// The specular map takes the place of the hidden render order box.
+			this.label38 = place(matPanel, new Label(), "label38", 0, 0, 0, 0, "Spec");
+			this.label38.Bounds = matPanel.Controls["label34"].Bounds;
+			this.matEnviro2 = place(matPanel, new TextBox(), "matEnviro2", 0, 0, 0, 0);
+			this.matEnviro2.Bounds = matPanel.Controls["comboBox2"].Bounds;
 			this.matFlags.TextChanged += setMatFlags;
 			this.matFlagList.ItemCheck += meshFlagsListClick;
 			this.colourPickerBtn.Click += colourPickerBtn_Click;
@@ -194,6 +198,8 @@ namespace BRFEdit
 			this.valCol = new DataGridViewTextBoxColumn { Name = "valCol", HeaderText = "Colour / Alpha op" };
 			this.shaderGrid.Columns.AddRange(new DataGridViewColumn[] { typeCol, valCol });
 			this.shaderGrid.AllowUserToAddRows = false;
+			this.shaderGrid.ReadOnly = true;
+			this.shaderGrid.RowHeadersVisible = false;
 			this.shaderGrid.CellContentClick += dataGridView1_CellContentClick;
 
 			this.skelPanel = place(this, new Panel(), "skelPanel", 242, 58, 186, 560);
@@ -235,7 +241,7 @@ namespace BRFEdit
 			}
 
 			// Render panel, its bars and the playback row
-			this.render = place(this, new Panel(), "render", 432, 58, 520, 515);
+			this.render = place(this, new Panel(), "render", 460, 58, 492, 515);
 			this.render.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			this.render.BorderStyle = BorderStyle.FixedSingle;
 			this.render.Cursor = Cursors.NoMove2D;
@@ -270,13 +276,13 @@ namespace BRFEdit
 			this.vScrollBar1.KeyDown += renderKeyDown;
 			this.vScrollBar1.KeyUp += renderKeyUp;
 			this.vScrollBar2.ValueChanged += ScrollValChanged;
-			this.animSelection = place(this, new PictureBox(), "animSelection", 464, 576, 0, 4);
+			this.animSelection = place(this, new PictureBox(), "animSelection", 492, 576, 0, 4);
 			this.animSelection.BackColor = Color.Red;
-			this.animTime = place(this, new HScrollBar(), "animTime", 432, 581, 520, 17);
+			this.animTime = place(this, new HScrollBar(), "animTime", 460, 581, 492, 17);
 			this.animTime.LargeChange = 1;
-			this.play_btn = place(this, new CheckBox(), "play_btn", 432, 601, 60, 23, "Play");
+			this.play_btn = place(this, new CheckBox(), "play_btn", 460, 601, 60, 23, "Play");
 			this.play_btn.Appearance = Appearance.Button;
-			this.frameNum = place(this, new Label(), "frameNum", 500, 605, 250, 15);
+			this.frameNum = place(this, new Label(), "frameNum", 528, 605, 250, 15);
 			this.polyCount = place(this, new Label(), "polyCount", 760, 605, 190, 15);
 			foreach (Control c in new Control[] { animSelection, animTime, play_btn, frameNum, polyCount })
 			{
@@ -291,7 +297,7 @@ namespace BRFEdit
 			this.timer.Tick += timer_Tick;
 
 			// View and paint tools
-			this.mainToolPanel = place(this, new Panel(), "mainToolPanel", 432, 628, 560, 70);
+			this.mainToolPanel = place(this, new Panel(), "mainToolPanel", 460, 628, 530, 70);
 			this.multimesh = place(mainToolPanel, new CheckBox(), "multimesh", 0, 0, 85, 20, "Multimesh");
 			this.origin = place(mainToolPanel, new CheckBox(), "origin", 0, 22, 85, 20, "Origin");
 			this.rotLock = place(mainToolPanel, new CheckBox(), "rotLock", 0, 44, 85, 20, "Lock Z");
@@ -311,7 +317,7 @@ namespace BRFEdit
 			this.uv_btn = place(mainToolPanel, new Button(), "uv_btn", 220, 46, 60, 23, "UV");
 			this.paintWeightBtn = place(mainToolPanel, new CheckBox(), "paintWeightBtn", 400, 0, 100, 20, "Paint weight");
 			this.paintWeight = place(mainToolPanel, new TextBox(), "paintWeight", 400, 22, 50, 20, "0");
-			this.paintWeightScrollBar = place(mainToolPanel, new HScrollBar(), "paintWeightScrollBar", 400, 46, 150, 17);
+			this.paintWeightScrollBar = place(mainToolPanel, new HScrollBar(), "paintWeightScrollBar", 400, 46, 120, 17);
 			this.paintWeightScrollBar.Maximum = 100;
 			this.paintWeightScrollBar.LargeChange = 1;
 			this.multimesh.CheckedChanged += multimesh_CheckedChanged;
@@ -329,7 +335,7 @@ namespace BRFEdit
 			this.paintWeightScrollBar.Scroll += paintWeightScrollBar_Scroll;
 
 			// Skeleton tools, in the same place
-			this.skelToolPanel = place(this, new Panel(), "skelToolPanel", 432, 628, 560, 70);
+			this.skelToolPanel = place(this, new Panel(), "skelToolPanel", 460, 628, 530, 70);
 			this.rotLock2 = place(skelToolPanel, new CheckBox(), "rotLock2", 0, 0, 85, 20, "Lock Z");
 			this.delStartBtn = place(skelToolPanel, new Button(), "delStartBtn", 88, 0, 100, 23, "Selection Start");
 			this.delEndBtn = place(skelToolPanel, new Button(), "delEndBtn", 192, 0, 100, 23, "Selection End");
