@@ -137,15 +137,21 @@ namespace BRFEdit
 				return;
 			}
 			this.resetLists();
+			this.appendToCurrent(loaded);
+			this.currentFile = path;
+			this.Text = this.verString + " - " + Path.GetFileName(path);
+			this.updateList();
+			this.modified = false;
+		}
+
+		/// <summary>Moves loaded collections (one per kind in tag order) to the end of the current ones.</summary>
+		private unsafe void appendToCurrent(brf.ResourceCollection*[] loaded)
+		{
 			brf.ResourceCollection*[] current = this.collections();
 			for (int k = 0; k < current.Length; k++)
 			{
 				brf.Brf.append(current[k], loaded[k]);
 			}
-			this.currentFile = path;
-			this.Text = this.verString + " - " + Path.GetFileName(path);
-			this.updateList();
-			this.modified = false;
 		}
 
 		private unsafe void save_btn_Click(object sender, EventArgs e)

@@ -17,12 +17,7 @@ namespace BRFEdit
 			{
 				if (extension == ".brf")
 				{
-					brf.ResourceCollection*[] loaded = brf.Brf.read(path);
-					brf.ResourceCollection*[] current = this.collections();
-					for (int k = 0; k < current.Length; k++)
-					{
-						brf.Brf.append(current[k], loaded[k]);
-					}
+					this.appendToCurrent(brf.Brf.read(path));
 				}
 				else if (extension == ".obj")
 				{

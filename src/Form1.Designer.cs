@@ -28,10 +28,9 @@ namespace BRFEdit
 			return item;
 		}
 
-		private Label label(Control parent, int x, int y, string text)
+		private static Label label(Control parent, int x, int y, string text)
 		{
-			Label l = place(parent, new Label(), "", x, y + 3, 55, 15, text);
-			return l;
+			return place(parent, new Label(), "", x, y + 3, 55, 15, text);
 		}
 
 		private void InitializeComponent()
