@@ -18,6 +18,12 @@ namespace BRFEdit
 			return new brf.ResourceCollection*[] { currentMeshes, currentMaterials, currentTextures, currentBodies, currentSkeletons, currentShaders }[resTab.SelectedIndex];
 		}
 
+		/// <summary>The resource selected in the active tab's list, or null.</summary>
+		private unsafe void* selectedResource()
+		{
+			return brf.ResourceCollection.get(activeCollection(), activeList().SelectedIndex);
+		}
+
 		private static unsafe void* findByName(brf.ResourceCollection* current, brf.ResourceCollection* module, string name)
 		{
 			int i = indexOf(current, name);
@@ -33,7 +39,7 @@ namespace BRFEdit
 			this.loadingData = true;
 			try
 			{
-				void* p = brf.ResourceCollection.get(activeCollection(), activeList().SelectedIndex);
+				void* p = this.selectedResource();
 				if (this.resTab.SelectedTab == this.Mesh)
 				{
 					brf.Mesh* m = (brf.Mesh*)p;
@@ -159,7 +165,7 @@ namespace BRFEdit
 				}
 				return;
 			}
-			void* p = brf.ResourceCollection.get(activeCollection(), activeList().SelectedIndex);
+			void* p = this.selectedResource();
 			if (p != null)
 			{
 				this.renderContext->add(p);
@@ -170,7 +176,7 @@ namespace BRFEdit
 		private unsafe void set_data()
 		{
 			ListBox list = activeList();
-			void* p = brf.ResourceCollection.get(activeCollection(), list.SelectedIndex);
+			void* p = this.selectedResource();
 			if (this.loadingData || p == null)
 			{
 				return;

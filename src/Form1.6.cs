@@ -47,9 +47,14 @@ namespace BRFEdit
 			return keys->data + Math.Max(0, Math.Min(this.animTime.Value - 1, keys->count - 1));
 		}
 
+		private unsafe brf.Skeleton* selectedSkeleton()
+		{
+			return (brf.Skeleton*)brf.ResourceCollection.get(currentSkeletons, skelList.SelectedIndex);
+		}
+
 		private unsafe brf.Bone* selectedBone()
 		{
-			brf.Skeleton* s = (brf.Skeleton*)brf.ResourceCollection.get(currentSkeletons, skelList.SelectedIndex);
+			brf.Skeleton* s = this.selectedSkeleton();
 			int b = this.boneList.SelectedIndex;
 			return s != null && b >= 0 && b < s->bones.count ? s->bones.data + b : null;
 		}
@@ -61,7 +66,7 @@ namespace BRFEdit
 			{
 				return;
 			}
-			brf.Skeleton* s = (brf.Skeleton*)brf.ResourceCollection.get(currentSkeletons, skelList.SelectedIndex);
+			brf.Skeleton* s = this.selectedSkeleton();
 			this.boneParent.Text = bone->parent >= 0 && bone->parent < s->bones.count ? s->bones.data[bone->parent].name.ToString() : "";
 			this.bonePositionX.Text = bone->t.x.ToString();
 			this.bonePositionY.Text = bone->t.y.ToString();
@@ -90,18 +95,14 @@ namespace BRFEdit
 			}
 			else
 			{
-				float* rows = &bone->x.x;
-				for (int i = 0; i < 9; i++)
-				{
-					rows[i] = (float)m[i];
-				}
+				setRows(bone, m);
 			}
 			this.modified = true;
 		}
 
 		private unsafe void scaleBones(float f)
 		{
-			brf.Skeleton* s = (brf.Skeleton*)brf.ResourceCollection.get(currentSkeletons, skelList.SelectedIndex);
+			brf.Skeleton* s = this.selectedSkeleton();
 			for (int i = 0; s != null && i < s->bones.count; i++)
 			{
 				s->bones.data[i].t.x *= f;
@@ -126,6 +127,16 @@ namespace BRFEdit
 			}
 			double x = key->rotation.x, y = key->rotation.y, z = key->rotation.z, w = key->rotation.w;
 			return new double[] { 1 - 2 * (y * y + z * z), 2 * (x * y - z * w), 2 * (x * z + y * w), 2 * (x * y + z * w), 1 - 2 * (x * x + z * z), 2 * (y * z - x * w), 2 * (x * z - y * w), 2 * (y * z + x * w), 1 - 2 * (x * x + y * y) };
+		}
+
+		/// <summary>Writes a row-major 3x3 matrix into the bone's rotation rows.</summary>
+		private static unsafe void setRows(brf.Bone* bone, double[] m)
+		{
+			float* rows = &bone->x.x;
+			for (int i = 0; i < 9; i++)
+			{
+				rows[i] = (float)m[i];
+			}
 		}
 
 		private static brf.Vec4 toQuaternion(double[] m)

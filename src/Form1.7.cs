@@ -261,12 +261,7 @@ namespace BRFEdit
 					bone->name.assign(names[i]);
 					bone->parent = bones.IndexOf(parents[i]);
 					bone->t = new brf.Vec3 { x = pose[0], y = pose[1], z = pose[2] };
-					double[] m = fromEuler(new double[] { pose[3], pose[4], pose[5] });
-					float* rows = &bone->x.x;
-					for (int j = 0; j < 9; j++)
-					{
-						rows[j] = (float)m[j];
-					}
+					setRows(bone, fromEuler(new double[] { pose[3], pose[4], pose[5] }));
 				}
 				brf.ResourceCollection.add(currentSkeletons, s);
 			}
@@ -320,7 +315,7 @@ namespace BRFEdit
 
 		private unsafe void export_Click(object sender, EventArgs e)
 		{
-			void* p = brf.ResourceCollection.get(activeCollection(), activeList().SelectedIndex);
+			void* p = this.selectedResource();
 			if (p == null || !this.export_obj_btn.Enabled)
 			{
 				return;
