@@ -46,6 +46,11 @@ namespace BRFEdit.Tests
 		public static Form1 Start(params string[] args)
 		{
 			Form1 form = new Form1(args);
+			// Mono opens a file dialog on its remembered LastFolder; a missing one blocks it on a message box.
+			foreach (string dialog in new[] { "openFileDialog", "importFileDialog", "exportFileDialog", "saveFileDialog" })
+			{
+				Get<FileDialog>(form, dialog).InitialDirectory = System.IO.Path.GetTempPath();
+			}
 			form.Show();
 			Application.DoEvents();
 			return form;
