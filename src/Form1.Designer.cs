@@ -281,7 +281,7 @@ namespace BRFEdit
 			this.animTime.LargeChange = 1;
 			this.play_btn = place(this, new CheckBox(), "play_btn", 460, 601, 60, 23, "Play");
 			this.play_btn.Appearance = Appearance.Button;
-			this.frameNum = place(this, new Label(), "frameNum", 528, 605, 250, 15);
+			this.frameNum = place(this, new Label(), "frameNum", 528, 605, 230, 15);
 			this.polyCount = place(this, new Label(), "polyCount", 760, 605, 190, 15);
 			foreach (Control c in new Control[] { animSelection, animTime, play_btn, frameNum, polyCount })
 			{

@@ -7,8 +7,8 @@ using std;
 
 namespace brf
 {
-	// The native resource types, one per BRF record kind (shared/BRF-FORMAT.md). They live in
-	// native memory and are reached through pointers; every list is a std.vector.
+	// The native resource types, one per BRF record kind, fields in the order the file holds them.
+	// They live in native memory and are reached through pointers; every list is a std.vector.
 
 	public struct Vec3 { public float x, y, z; }
 

@@ -4,7 +4,7 @@ using System.Text;
 
 namespace BRFEdit.Tests
 {
-	/// <summary>Writes BRF files by hand from the layout in shared/BRF-FORMAT.md.</summary>
+	/// <summary>Writes BRF files by hand, record by record as brf.cs reads them.</summary>
 	public class Sample
 	{
 		private readonly BinaryWriter w;
