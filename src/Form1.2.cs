@@ -352,7 +352,7 @@ namespace BRFEdit
 		
 		private void exitToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			Environment.Exit(0);
+			this.Close();
 		}
 		
 		private void settingsToolStripMenuItem1_Click(object sender, EventArgs e)

@@ -67,14 +67,14 @@ namespace BRFEdit.Tests
 		}
 
 		[Fact]
-		public void NewAndCloseAskToSaveUnsavedChanges()
+		public void NewAndExitAskToSaveUnsavedChanges()
 		{
 			Ui.Run(() =>
 			{
 				Form1 form = Ui.Start(Sample.Write(Path.Combine(Sample.Dir(), "sample.brf")));
 				Ui.Get<TabControl>(form, "resTab").SelectedIndex = 1;
 				Ui.Click(form, "add_btn_Click");
-				Assert.Contains("Save before closing?", Ui.Answer(() => form.Close(), Ui.Press("Cancel"))[0]);
+				Assert.Contains("Save before closing?", Ui.Answer(() => Ui.Click(form, "exitToolStripMenuItem_Click"), Ui.Press("Cancel"))[0]);
 				Assert.False(form.IsDisposed);
 				Assert.Contains("Save before starting a new BRF?", Ui.Answer(() => Ui.Click(form, "new_btn_Click"), Ui.Press("No"))[0]);
 				foreach (string list in new[] { "meshList", "matList", "texList", "colList", "skelList", "shaderList" })
