@@ -913,7 +913,7 @@ namespace BRFEdit
 			{
 				if (this.colorPick.Checked)
 				{
-					this.render.Cursor = new System.Windows.Forms.Cursor(string.Concat(string.Concat("", new string(this._appDir)), "/editorData/picker.ico"));
+					this.render.Cursor = this.pickerCursor ?? (this.pickerCursor = new System.Windows.Forms.Cursor(string.Concat(string.Concat("", new string(this._appDir)), "/editorData/picker.ico")));
 				}
 				else
 				{

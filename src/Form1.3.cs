@@ -482,7 +482,7 @@ namespace BRFEdit
             int localVersion = 999;
             try
             {
-                System.IO.StreamReader localReader = new System.IO.StreamReader("" + new System.String(_appDir) + "/editorData/Version.txt");
+                using System.IO.StreamReader localReader = new System.IO.StreamReader("" + new System.String(_appDir) + "/editorData/Version.txt");
                 if(!localReader.EndOfStream)
                     localVersion = System.Convert.ToInt32(localReader.ReadLine());
             }
@@ -492,7 +492,8 @@ namespace BRFEdit
 
             try
             {
-                System.IO.StreamReader remoteReader = new System.IO.StreamReader(new System.Net.WebClient().OpenRead("http://updates.example/mnb/Version.txt"));
+                using System.Net.WebClient webClient = new System.Net.WebClient();
+                using System.IO.StreamReader remoteReader = new System.IO.StreamReader(webClient.OpenRead("http://updates.example/mnb/Version.txt"));
 
                 // An empty remote file ends the check silently, even when the user asked for it.
                 if(remoteReader.EndOfStream)

@@ -248,6 +248,8 @@ namespace BRFEdit {
 
 		private ValueForm valForm;
 
+		private System.Windows.Forms.Cursor pickerCursor;
+
 		private bool loadingData;
 
 		public OpenFileDialog openFileDialog;

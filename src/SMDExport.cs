@@ -51,7 +51,7 @@ namespace BRFEdit
 		/// </summary>
 		public static ExportResult Prompt([MarshalAs(UnmanagedType.U1)] bool horse)
 		{
-			SMDExport dialog = new SMDExport();
+			using SMDExport dialog = new SMDExport();
 			if (horse)
 			{
 				dialog.radioButton1.Checked = false;
