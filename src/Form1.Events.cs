@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using System.IO.IsolatedStorage;
 using System.IO.Compression;
-using Globals = BRFEdit.Module1;
 
 namespace BRFEdit
 {

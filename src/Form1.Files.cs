@@ -20,7 +20,7 @@ namespace BRFEdit
 		private unsafe void initEditor()
 		{
 			const string key = "HKEY_LOCAL_MACHINE\\SOFTWARE\\BRFEdit";
-			this.settings = (SettingsInfo*)Module1.bez((uint)sizeof(SettingsInfo));
+			this.settings = (SettingsInfo*)Globals.newZeroed((uint)sizeof(SettingsInfo));
 			this.settings->path.assign((string)Registry.GetValue(key, "path", null) ?? "");
 			this.settings->module.assign((string)Registry.GetValue(key, "module", null) ?? "");
 			this.settings->autoImport = (string)Registry.GetValue(key, "auto", null) == "1";
@@ -38,7 +38,7 @@ namespace BRFEdit
 			this.modMaterials = brf.Brf.newCollection();
 			this.modShaders = brf.Brf.newCollection();
 			this.modSkelAnims = brf.Brf.newCollection();
-			Module1.abe = true;
+			Globals.shadersOn = true;
 			this.updateUI();
 		}
 

@@ -11,8 +11,8 @@ namespace BRFEdit
     public partial class Form1 : System.Windows.Forms.Form
     {
         /// <summary>
-        /// Moves the selected entry of the active tab's list one place up. Module1.aew is given the
-        /// same old and new index as the list-box move, so both refer to the same positions.
+        /// Moves the selected entry of the active tab's list one place up. Globals.swapResources is
+        /// given the same old and new index as the list-box move, so both refer to the same positions.
         /// </summary>
         private unsafe void moveResUp_Click(object sender, System.EventArgs e)
         {
@@ -33,7 +33,7 @@ namespace BRFEdit
                     meshList.Items.RemoveAt(meshList.SelectedIndex);
                     newIndex = oldIndex - 1;
                     meshList.Items.Insert(newIndex, item);
-                    Module1.aew(currentMeshes, oldIndex, newIndex);
+                    Globals.swapResources(currentMeshes, oldIndex, newIndex);
                     // Reselecting the moved entry lets repeated clicks keep moving the same item.
                     meshList.SelectedIndex = newIndex;
 
@@ -49,7 +49,7 @@ namespace BRFEdit
                     matList.Items.RemoveAt(matList.SelectedIndex);
                     newIndex = oldIndex - 1;
                     matList.Items.Insert(newIndex, item);
-                    Module1.aew(currentMaterials, oldIndex, newIndex);
+                    Globals.swapResources(currentMaterials, oldIndex, newIndex);
                     matList.SelectedIndex = newIndex;
 
                     modified = true;
@@ -64,7 +64,7 @@ namespace BRFEdit
                     texList.Items.RemoveAt(texList.SelectedIndex);
                     newIndex = oldIndex - 1;
                     texList.Items.Insert(newIndex, item);
-                    Module1.aew(currentTextures, oldIndex, newIndex);
+                    Globals.swapResources(currentTextures, oldIndex, newIndex);
                     texList.SelectedIndex = newIndex;
 
                     modified = true;
@@ -79,7 +79,7 @@ namespace BRFEdit
                     colList.Items.RemoveAt(colList.SelectedIndex);
                     newIndex = oldIndex - 1;
                     colList.Items.Insert(newIndex, item);
-                    Module1.aew(currentBodies, oldIndex, newIndex);
+                    Globals.swapResources(currentBodies, oldIndex, newIndex);
                     colList.SelectedIndex = newIndex;
 
                     modified = true;
@@ -94,7 +94,7 @@ namespace BRFEdit
                     skelList.Items.RemoveAt(skelList.SelectedIndex);
                     newIndex = oldIndex - 1;
                     skelList.Items.Insert(newIndex, item);
-                    Module1.aew(currentSkeletons, oldIndex, newIndex);
+                    Globals.swapResources(currentSkeletons, oldIndex, newIndex);
                     skelList.SelectedIndex = newIndex;
 
                     modified = true;
@@ -109,7 +109,7 @@ namespace BRFEdit
                     shaderList.Items.RemoveAt(shaderList.SelectedIndex);
                     newIndex = oldIndex - 1;
                     shaderList.Items.Insert(newIndex, item);
-                    Module1.aew(currentShaders, oldIndex, newIndex);
+                    Globals.swapResources(currentShaders, oldIndex, newIndex);
                     shaderList.SelectedIndex = newIndex;
 
                     modified = true;
@@ -142,7 +142,7 @@ namespace BRFEdit
                         meshList.Items.RemoveAt(meshList.SelectedIndex);
                         newIndex = oldIndex + 1;
                         meshList.Items.Insert(newIndex, item);
-                        Module1.aew(currentMeshes, oldIndex, newIndex);
+                        Globals.swapResources(currentMeshes, oldIndex, newIndex);
                         meshList.SelectedIndex = newIndex;
 
                         modified = true;
@@ -161,7 +161,7 @@ namespace BRFEdit
                         matList.Items.RemoveAt(matList.SelectedIndex);
                         newIndex = oldIndex + 1;
                         matList.Items.Insert(newIndex, item);
-                        Module1.aew(currentMaterials, oldIndex, newIndex);
+                        Globals.swapResources(currentMaterials, oldIndex, newIndex);
                         matList.SelectedIndex = newIndex;
 
                         modified = true;
@@ -180,7 +180,7 @@ namespace BRFEdit
                         texList.Items.RemoveAt(texList.SelectedIndex);
                         newIndex = oldIndex + 1;
                         texList.Items.Insert(newIndex, item);
-                        Module1.aew(currentTextures, oldIndex, newIndex);
+                        Globals.swapResources(currentTextures, oldIndex, newIndex);
                         texList.SelectedIndex = newIndex;
 
                         modified = true;
@@ -199,7 +199,7 @@ namespace BRFEdit
                         colList.Items.RemoveAt(colList.SelectedIndex);
                         newIndex = oldIndex + 1;
                         colList.Items.Insert(newIndex, item);
-                        Module1.aew(currentBodies, oldIndex, newIndex);
+                        Globals.swapResources(currentBodies, oldIndex, newIndex);
                         colList.SelectedIndex = newIndex;
 
                         modified = true;
@@ -218,7 +218,7 @@ namespace BRFEdit
                         skelList.Items.RemoveAt(skelList.SelectedIndex);
                         newIndex = oldIndex + 1;
                         skelList.Items.Insert(newIndex, item);
-                        Module1.aew(currentSkeletons, oldIndex, newIndex);
+                        Globals.swapResources(currentSkeletons, oldIndex, newIndex);
                         skelList.SelectedIndex = newIndex;
 
                         modified = true;
@@ -237,7 +237,7 @@ namespace BRFEdit
                         shaderList.Items.RemoveAt(shaderList.SelectedIndex);
                         newIndex = oldIndex + 1;
                         shaderList.Items.Insert(newIndex, item);
-                        Module1.aew(currentShaders, oldIndex, newIndex);
+                        Globals.swapResources(currentShaders, oldIndex, newIndex);
                         shaderList.SelectedIndex = newIndex;
 
                         modified = true;
@@ -280,11 +280,12 @@ namespace BRFEdit
                             if(item.CompareTo((string)meshList.Items[index + 1]) > 0)
                             {
                                 // Removing at index and inserting at index + 1 swaps the item with
-                                // its right-hand neighbour. Module1.aew receives the same pair, so
-                                // each list-box step is matched by a call with the same positions.
+                                // its right-hand neighbour. Globals.swapResources receives the same
+                                // pair, so each list-box step is matched by a call with the same
+                                // positions.
                                 meshList.Items.RemoveAt(index);
                                 meshList.Items.Insert(index + 1, item);
-                                Module1.aew(currentMeshes, index, index + 1);
+                                Globals.swapResources(currentMeshes, index, index + 1);
                                 swapped = true;
                             }
                             index = index + 1;
@@ -314,7 +315,7 @@ namespace BRFEdit
                             {
                                 matList.Items.RemoveAt(index);
                                 matList.Items.Insert(index + 1, item);
-                                Module1.aew(currentMaterials, index, index + 1);
+                                Globals.swapResources(currentMaterials, index, index + 1);
                                 swapped = true;
                             }
                             index = index + 1;
@@ -344,7 +345,7 @@ namespace BRFEdit
                             {
                                 texList.Items.RemoveAt(index);
                                 texList.Items.Insert(index + 1, item);
-                                Module1.aew(currentTextures, index, index + 1);
+                                Globals.swapResources(currentTextures, index, index + 1);
                                 swapped = true;
                             }
                             index = index + 1;
@@ -374,7 +375,7 @@ namespace BRFEdit
                             {
                                 colList.Items.RemoveAt(index);
                                 colList.Items.Insert(index + 1, item);
-                                Module1.aew(currentBodies, index, index + 1);
+                                Globals.swapResources(currentBodies, index, index + 1);
                                 swapped = true;
                             }
                             index = index + 1;
@@ -404,7 +405,7 @@ namespace BRFEdit
                             {
                                 skelList.Items.RemoveAt(index);
                                 skelList.Items.Insert(index + 1, item);
-                                Module1.aew(currentSkeletons, index, index + 1);
+                                Globals.swapResources(currentSkeletons, index, index + 1);
                                 swapped = true;
                             }
                             index = index + 1;
@@ -434,7 +435,7 @@ namespace BRFEdit
                             {
                                 shaderList.Items.RemoveAt(index);
                                 shaderList.Items.Insert(index + 1, item);
-                                Module1.aew(currentShaders, index, index + 1);
+                                Globals.swapResources(currentShaders, index, index + 1);
                                 swapped = true;
                             }
                             index = index + 1;
@@ -603,20 +604,20 @@ namespace BRFEdit
             // The flag mirrors e.Shift on both key down and key up. On the release of Shift
             // itself, e.Shift is already false, so the flag clears.
             if (!e.Shift) { next = 0; } else { next = 1; }
-            Module1.shiftDown = next != 0;
+            Globals.shiftDown = next != 0;
         }
 
         private void renderKeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             int next;
             if (!e.Shift) { next = 0; } else { next = 1; }
-            Module1.shiftDown = next != 0;
+            Globals.shiftDown = next != 0;
         }
 
         /// <summary>
         /// For whichever item was clicked, the byte written is 0 when its Checked reads true here
-        /// and 1 when it reads false. Only the colour option also calls Module1.bda. The scene is
-        /// redrawn after any click, including items not handled here.
+        /// and 1 when it reads false. Only the colour option also calls Globals.updateRenderer. The
+        /// scene is redrawn after any click, including items not handled here.
         /// </summary>
         private unsafe void renderContextSelect(object sender, System.Windows.Forms.ToolStripItemClickedEventArgs e)
         {
@@ -626,7 +627,7 @@ namespace BRFEdit
                 byte colourValue = (byte)(colourItem.Checked ? 0 : 1);
                 RenderD3D9* context = renderContext;
                 *((byte*)context + 4) = colourValue;
-                Module1.bda(context);
+                Globals.updateRenderer(context);
             }
 
             System.Windows.Forms.ToolStripMenuItem lightingItem = lightingContextOption;
@@ -660,38 +661,39 @@ namespace BRFEdit
             if(!play_btn.Visible || !play_btn.Checked || animTime.Maximum <= 50)
             {
                 // The context stores a zero-based frame while the slider is one-based, so Value 1
-                // stores 0. Module1.bdc still receives the unadjusted Value.
+                // stores 0. Globals.animateSkeleton still receives the unadjusted Value.
                 int frame = animTime.Value - 1;
                 *(int*)((byte*)renderContext + 52) = frame;
 
-                brf.Skeleton* skeleton = (brf.Skeleton*)Module1.aev(currentSkeletons, skelList.SelectedIndex);
-                Module1.bdc(renderContext, animTime.Value, skeleton, currentAnimSet);
+                brf.Skeleton* skeleton = (brf.Skeleton*)Globals.getResource(currentSkeletons, skelList.SelectedIndex);
+                Globals.animateSkeleton(renderContext, animTime.Value, skeleton, currentAnimSet);
 
                 renderScene(false);
             }
         }
 
         /// <summary>
-        /// Disabling moves Module1.abh into abg and clears abh. Enabling copies abg back only when
-        /// abh is still null, so a non-null abh is kept as it is.
+        /// Disabling moves Globals.shaderEffect into savedEffect and clears shaderEffect. Enabling
+        /// copies savedEffect back only when shaderEffect is still null, so a non-null shaderEffect
+        /// is kept as it is.
         /// </summary>
         private unsafe void toggleShaders(object sender, System.EventArgs e)
         {
             bool enabled = toggleShadersToolStripMenuItem.Checked;
-            Module1.abe = enabled;
+            Globals.shadersOn = enabled;
 
-            if(Module1.abe)
+            if(Globals.shadersOn)
             {
-                if(Module1.abh == null)
-                    Module1.abh = Module1.abg;
+                if(Globals.shaderEffect == null)
+                    Globals.shaderEffect = Globals.savedEffect;
             }
             else
             {
-                Module1.abg = Module1.abh;
-                Module1.abh = null;
+                Globals.savedEffect = Globals.shaderEffect;
+                Globals.shaderEffect = null;
             }
 
-            Module1.bda(renderContext);
+            Globals.updateRenderer(renderContext);
         }
 
         /// <summary>

@@ -35,8 +35,8 @@ namespace BRFEdit {
 		public unsafe void initVariables() {
 			currentAnimSet = null;
 			renderContext = null;
-			_appDir = (SByte*)Module1.bez(255u);
-			textures = (Int32*)Module1.bez(200u);
+			_appDir = (SByte*)Globals.newZeroed(255u);
+			textures = (Int32*)Globals.newZeroed(200u);
 			currentFile = "-";
 			verString = "BRF Edit - 0.8.9";
 			alpha = 0f;
@@ -48,13 +48,13 @@ namespace BRFEdit {
 			loadingData = false;
 			modified = false;
 			cropAnim = false;
-			// Module1.@new is asked for 0x24 (36) bytes for the undo stack. Only its first int is
+			// Globals.@new is asked for 0x24 (36) bytes for the undo stack. Only its first int is
 			// set here, to 0.
-			UndoStack* tmpUndoStack = (UndoStack*)Module1.@new(0x24u);
+			UndoStack* tmpUndoStack = (UndoStack*)Globals.@new(0x24u);
 
 			undoStack = tmpUndoStack;
 			*(int*)tmpUndoStack = 0;
-			clipBoard = (ClipBoard*)Module1.@new(0x10u);
+			clipBoard = (ClipBoard*)Globals.@new(0x10u);
 			valForm = new ValueForm();
 		}
 

@@ -413,7 +413,7 @@ namespace brf
 
 		public static ResourceCollection* newCollection()
 		{
-			return ResourceCollection.construct((ResourceCollection*)Module1.@new(16u));
+			return ResourceCollection.construct((ResourceCollection*)Globals.@new(16u));
 		}
 
 		/// <summary>
@@ -443,7 +443,7 @@ namespace brf
 						a.i32(&n);
 						for (int i = 0; i < n; i++)
 						{
-							void* p = Module1.bez((uint)sizes[k]);
+							void* p = Globals.newZeroed((uint)sizes[k]);
 							ResourceCollection.add(lists[k], p);
 							describe[k](a, p);
 						}
@@ -464,7 +464,7 @@ namespace brf
 			for (int k = 0; k < lists.Length; k++)
 			{
 				clear(lists[k], k);
-				Module1.delete(lists[k]);
+				Globals.delete(lists[k]);
 			}
 		}
 
@@ -500,7 +500,7 @@ namespace brf
 				ResourceCollection.add(to, (void*)from->items.data[i]);
 			}
 			vector<IntPtr>.free(&from->items);
-			Module1.delete(from);
+			Globals.delete(from);
 		}
 
 		/// <summary>Frees every resource of a collection of the given kind and empties it.</summary>
@@ -511,7 +511,7 @@ namespace brf
 			{
 				void* p = (void*)c->items.data[i];
 				describe[kind](a, p);
-				Module1.delete(p);
+				Globals.delete(p);
 			}
 			vector<IntPtr>.free(&c->items);
 		}
@@ -519,7 +519,7 @@ namespace brf
 		/// <summary>A new zeroed resource of the given kind, named.</summary>
 		public static void* create(int kind, string name)
 		{
-			void* p = Module1.bez((uint)sizes[kind]);
+			void* p = Globals.newZeroed((uint)sizes[kind]);
 			((@string*)p)->assign(name);
 			return p;
 		}

@@ -5,7 +5,7 @@ using BRFEdit;
 namespace std
 {
 	/// <summary>
-	/// A growable array in native memory (Module1.@new / delete), the one vector behind every
+	/// A growable array in native memory (Globals.@new / delete), the one vector behind every
 	/// list of the native resource types. New slots are zeroed.
 	/// </summary>
 	public unsafe struct vector<T> where T : unmanaged
@@ -19,9 +19,9 @@ namespace std
 			if (n > v->capacity)
 			{
 				int capacity = Math.Max(n, v->capacity * 2);
-				T* data = (T*)Module1.bez((uint)(capacity * sizeof(T)));
+				T* data = (T*)Globals.newZeroed((uint)(capacity * sizeof(T)));
 				Buffer.MemoryCopy(v->data, data, capacity * sizeof(T), v->count * sizeof(T));
-				Module1.delete(v->data);
+				Globals.delete(v->data);
 				v->data = data;
 				v->capacity = capacity;
 			}
@@ -40,7 +40,7 @@ namespace std
 
 		public static void free(vector<T>* v)
 		{
-			Module1.delete(v->data);
+			Globals.delete(v->data);
 			*v = default(vector<T>);
 		}
 	}
@@ -90,7 +90,7 @@ namespace std
 		public void assign(byte[] b)
 		{
 			free();
-			text = (sbyte*)Module1.bez((uint)b.Length + 1);
+			text = (sbyte*)Globals.newZeroed((uint)b.Length + 1);
 			for (int i = 0; i < b.Length; i++)
 			{
 				text[i] = (sbyte)b[i];
@@ -104,7 +104,7 @@ namespace std
 
 		public void free()
 		{
-			Module1.delete(text);
+			Globals.delete(text);
 			text = null;
 		}
 

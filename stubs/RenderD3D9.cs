@@ -37,11 +37,11 @@ namespace BRFEdit
 
 		public static RenderD3D9* create(int width, int height)
 		{
-			RenderD3D9* r = (RenderD3D9*)Module1.bez((uint)sizeof(RenderD3D9));
+			RenderD3D9* r = (RenderD3D9*)Globals.newZeroed((uint)sizeof(RenderD3D9));
 			r->colour = r->lighting = r->wireframe = r->texturing = 1;
 			r->activeSkeletonBone = -1;
 			r->ReSizeView(width, height);
-			Module1.abh = r->effect = Module1.bez(4u);
+			Globals.shaderEffect = r->effect = Globals.newZeroed(4u);
 			return r;
 		}
 

@@ -105,7 +105,7 @@ namespace BRFEdit.Tests
 		{
 			Ui.Click(form, "save_btn_Click");
 			brf.ResourceCollection*[] lists = brf.Brf.read(path);
-			float* rows = skeleton == 0 ? &((brf.SkeletonAnim*)Module1.aev(lists[5], 1))->boneKeys.data[1].data[1].rotation.x : &((brf.Skeleton*)Module1.aev(lists[4], skeleton))->bones.data[1].x.x;
+			float* rows = skeleton == 0 ? &((brf.SkeletonAnim*)Globals.getResource(lists[5], 1))->boneKeys.data[1].data[1].rotation.x : &((brf.Skeleton*)Globals.getResource(lists[4], skeleton))->bones.data[1].x.x;
 			float[] rotation = new float[skeleton == 0 ? 4 : 9];
 			for (int i = 0; i < rotation.Length; i++)
 			{
@@ -145,7 +145,7 @@ namespace BRFEdit.Tests
 				ScrollBar time = Ui.Get<ScrollBar>(form, "animTime");
 				Assert.Equal(5, time.Maximum);
 				Ui.Get<CheckBox>(form, "play_btn").Checked = true;
-				Module1.speedCtr = 0;
+				Globals.speedCtr = 0;
 				Ui.Click(form, "timer_Tick");
 				Assert.Equal("Frame: 1", Ui.Text(form, "frameNum"));
 				Ui.Get<ScrollBar>(form, "vScrollBar2").Value = 20;

@@ -6,9 +6,9 @@ namespace BRFEdit
 {
 	/// <summary>
 	/// The static globals of the native side: native memory, resource list helpers, input state
-	/// and the renderer's shader switches. Form1.2.cs knows this class as Globals.
+	/// and the renderer's shader switches.
 	/// </summary>
-	public static unsafe class Module1
+	public static unsafe class Globals
 	{
 		public static bool shiftDown;
 
@@ -16,14 +16,13 @@ namespace BRFEdit
 
 		public static int lastSel;
 
-		/// <summary>Shaders on.</summary>
-		public static bool abe;
+		public static bool shadersOn;
 
 		/// <summary>The renderer's active shader effect.</summary>
-		public static void* abh;
+		public static void* shaderEffect;
 
 		/// <summary>Where toggleShaders parks the effect while shaders are off.</summary>
-		public static void* abg;
+		public static void* savedEffect;
 
 		public static void* @new(uint size)
 		{
@@ -31,7 +30,7 @@ namespace BRFEdit
 		}
 
 		/// <summary>Zeroed native memory.</summary>
-		public static void* bez(uint size)
+		public static void* newZeroed(uint size)
 		{
 			byte* p = (byte*)@new(size);
 			for (uint i = 0; i < size; i++)
@@ -46,13 +45,13 @@ namespace BRFEdit
 			Marshal.FreeHGlobal((IntPtr)p);
 		}
 
-		public static void* aev(brf.ResourceCollection* c, int i)
+		public static void* getResource(brf.ResourceCollection* c, int i)
 		{
 			return brf.ResourceCollection.get(c, i);
 		}
 
 		/// <summary>Swaps items a and b of a collection.</summary>
-		public static void aew(brf.ResourceCollection* c, int a, int b)
+		public static void swapResources(brf.ResourceCollection* c, int a, int b)
 		{
 			IntPtr item = c->items.data[a];
 			c->items.data[a] = c->items.data[b];
@@ -65,12 +64,12 @@ namespace BRFEdit
 		}
 
 		/// <summary>The renderer re-reads its options and its shader effect.</summary>
-		public static void bda(RenderD3D9* r)
+		public static void updateRenderer(RenderD3D9* r)
 		{
-			r->effect = abe ? abh : null;
+			r->effect = shadersOn ? shaderEffect : null;
 		}
 
-		public static void bdc(RenderD3D9* r, int time, brf.Skeleton* skeleton, brf.SkeletonAnim* anim)
+		public static void animateSkeleton(RenderD3D9* r, int time, brf.Skeleton* skeleton, brf.SkeletonAnim* anim)
 		{
 			r->animateSkeleton(time, skeleton, anim);
 		}
