@@ -134,7 +134,7 @@ namespace BRFEdit
 			label(page1, 4, 8, "Name");
 			this.nameBox = place(page1, new TextBox(), "nameBox", 60, 8, 112, 20);
 			label(page1, 4, 34, "Material");
-			this.textureBox = place(page1, new ComboBox(), "textureBox", 60, 34, 112, 21);
+			this.materialBox = place(page1, new ComboBox(), "materialBox", 60, 34, 112, 21);
 			label(page1, 4, 60, "Flags");
 			this.meshFlags = place(page1, new TextBox(), "meshFlags", 60, 60, 112, 20);
 			this.vertAnim = place(page1, new CheckBox(), "vertAnim", 8, 86, 160, 20, "Vertex animation");
@@ -164,7 +164,7 @@ namespace BRFEdit
 			this.matEnviro2 = place(matPanel, new TextBox(), "matEnviro2", 0, 0, 0, 0);
 			this.matEnviro2.Bounds = matPanel.Controls["comboBox2"].Bounds;
 			this.matFlags.TextChanged += setMatFlags;
-			this.matFlagList.ItemCheck += meshFlagsListClick;
+			this.matFlagList.ItemCheck += matFlagsListClick;
 			this.colourPickerBtn.Click += colourPickerBtn_Click;
 
 			// Texture, collision, shader and skeleton panels

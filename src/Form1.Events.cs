@@ -112,7 +112,7 @@ namespace BRFEdit
 			{
 				Registry.SetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\BRFEdit", "auto", "0");
 			}
-			if (this.settings->bShowTooltips)
+			if (this.settings->swapButtons)
 			{
 				Registry.SetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\BRFEdit", "buttons", "1");
 			}
@@ -322,13 +322,13 @@ namespace BRFEdit
 			this.lastMY = e.Y;
 			if (e.Button == System.Windows.Forms.MouseButtons.Left)
 			{
-				this.lmd = !this.settings->bShowTooltips;
-				this.rmd = this.settings->bShowTooltips;
+				this.lmd = !this.settings->swapButtons;
+				this.rmd = this.settings->swapButtons;
 			}
 			else
 			{
-				this.lmd = this.settings->bShowTooltips;
-				this.rmd = !this.settings->bShowTooltips;
+				this.lmd = this.settings->swapButtons;
+				this.rmd = !this.settings->swapButtons;
 			}
 			this.renderScene(false);
 			this.renderScene(false);
@@ -823,7 +823,7 @@ namespace BRFEdit
 			}
 		}
 		
-		private void meshFlagsListClick(object sender, ItemCheckEventArgs e)
+		private void matFlagsListClick(object sender, ItemCheckEventArgs e)
 		{
 			if (!this.loadingData)
 			{

@@ -24,7 +24,7 @@ namespace BRFEdit
 			this.settings->path.assign((string)Registry.GetValue(key, "path", null) ?? "");
 			this.settings->module.assign((string)Registry.GetValue(key, "module", null) ?? "");
 			this.settings->autoImport = (string)Registry.GetValue(key, "auto", null) == "1";
-			this.settings->bShowTooltips = (string)Registry.GetValue(key, "buttons", null) == "1";
+			this.settings->swapButtons = (string)Registry.GetValue(key, "buttons", null) == "1";
 			this.settings->exportCoords = (string)Registry.GetValue(key, "exportCoord", null) == "1";
 			this.settings->importCoords = (string)Registry.GetValue(key, "importCoord", null) == "1";
 			this.settings->bgCol = (Registry.GetValue(key, "bgColor", null) as int?) ?? System.Drawing.Color.Gray.ToArgb();

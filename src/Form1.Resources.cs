@@ -48,7 +48,7 @@ namespace BRFEdit
 					if (m != null)
 					{
 						this.nameBox.Text = m->name.ToString();
-						this.textureBox.Text = m->material.ToString();
+						this.materialBox.Text = m->material.ToString();
 						this.meshFlags.Text = m->flags.ToString();
 						this.vertAnim.Checked = frames;
 						this.skelAnim.Checked = m->rigging.count > 0;
@@ -188,7 +188,7 @@ namespace BRFEdit
 				{
 					brf.Mesh* m = (brf.Mesh*)p;
 					m->flags = (uint)Convert.ToInt32(this.meshFlags.Text);
-					m->material.assign(this.textureBox.Text);
+					m->material.assign(this.materialBox.Text);
 					name = this.nameBox.Text;
 				}
 				else if (this.resTab.SelectedTab == this.Mat)
@@ -251,7 +251,7 @@ namespace BRFEdit
 			{
 				this.loadModuleResources();
 			}
-			fillCombo(this.textureBox, currentMaterials, modMaterials);
+			fillCombo(this.materialBox, currentMaterials, modMaterials);
 			fillCombo(this.matDiffuse, currentTextures, modTextures);
 			fillCombo(this.matShader, currentShaders, modShaders);
 		}

@@ -256,7 +256,7 @@ namespace BRFEdit {
 
 		private TextBox nameBox;
 
-		private ComboBox textureBox;
+		private ComboBox materialBox;
 
 		private Label label3;
 
@@ -694,7 +694,7 @@ namespace BRFEdit {
 
 		private ToolStripProgressBar progressBar;
 
-		private ToolStripButton cancleToolBtn;
+		private ToolStripButton cancelToolBtn;
 
 		private ToolStripMenuItem paintMeshToolStripMenuItem;
 

@@ -49,7 +49,7 @@ namespace BRFEdit
 				form.path.Text = s->path.ToString();
 				form.module.Text = s->module.ToString();
 				form.autoImport.Checked = s->autoImport;
-				form.buttons.Checked = s->bShowTooltips;
+				form.buttons.Checked = s->swapButtons;
 				form.importCoords.Checked = s->importCoords;
 				form.exportCoords.Checked = s->exportCoords;
 				form.background.BackColor = Color.FromArgb(s->bgCol);
@@ -60,7 +60,7 @@ namespace BRFEdit
 				s->path.assign(form.path.Text);
 				s->module.assign(form.module.Text);
 				s->autoImport = form.autoImport.Checked;
-				s->bShowTooltips = form.buttons.Checked;
+				s->swapButtons = form.buttons.Checked;
 				s->importCoords = form.importCoords.Checked;
 				s->exportCoords = form.exportCoords.Checked;
 				s->bgCol = form.background.BackColor.ToArgb();

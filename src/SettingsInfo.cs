@@ -10,7 +10,7 @@ namespace BRFEdit
 		[FieldOffset(8)] public std.@string module;
 		[FieldOffset(16)] public bool autoImport;
 		/// <summary>Stored as "buttons": swaps the mouse buttons on the render panel.</summary>
-		[FieldOffset(17)] public bool bShowTooltips;
+		[FieldOffset(17)] public bool swapButtons;
 		[FieldOffset(18)] public bool exportCoords;
 		[FieldOffset(19)] public bool importCoords;
 		/// <summary>Packed ARGB.</summary>

@@ -22,7 +22,7 @@ namespace BRFEdit.Tests
 			{
 				Form1 form = Open(out string path);
 				Ui.Select(form, 0, 0);
-				Assert.Equal(new[] { "mesh_b", "mat_b", "0", "Polys: 2" }, new[] { "nameBox", "textureBox", "meshFlags", "polyCount" }.Select(c => Ui.Text(form, c)));
+				Assert.Equal(new[] { "mesh_b", "mat_b", "0", "Polys: 2" }, new[] { "nameBox", "materialBox", "meshFlags", "polyCount" }.Select(c => Ui.Text(form, c)));
 				Assert.True(Ui.Get<CheckBox>(form, "skelAnim").Checked);
 				Assert.Equal(new[] { "mat_b", "256", "sh_b", "tex_b", "bump_b", "env_b", "spec_b", "0.25", "255", "128", "0" }, new[] { "matName", "matFlags", "matShader", "matDiffuse", "matBump", "matEnviro", "matEnviro2", "matSpec", "matR", "matG", "matB" }.Select(c => Ui.Text(form, c)));
 				Assert.False(Ui.Get<Panel>(form, "matPanel").Enabled);
@@ -51,7 +51,7 @@ namespace BRFEdit.Tests
 				Form1 form = Open(out string path);
 				string[][] edits =
 				{
-					new[] { "0", "nameBox", "mesh_x", "meshFlags", "7", "textureBox", "mat_a" },
+					new[] { "0", "nameBox", "mesh_x", "meshFlags", "7", "materialBox", "mat_a" },
 					new[] { "1", "matName", "mat_x", "matR", "51", "matShader", "sh_a", "matEnviro2", "spec_x" },
 					new[] { "2", "texName", "tex_x", "texFlags", "9" },
 					new[] { "3", "colName", "body_x" },
@@ -101,7 +101,7 @@ namespace BRFEdit.Tests
 				Ui.Select(form, 1, 0);
 				Ui.Select(form, 1, 1);
 				Assert.Equal("20", Ui.Text(form, "matG"));
-				Assert.Equal(new[] { "mat_b", "mat_a" }, Ui.Get<ComboBox>(form, "textureBox").Items.Cast<string>());
+				Assert.Equal(new[] { "mat_b", "mat_a" }, Ui.Get<ComboBox>(form, "materialBox").Items.Cast<string>());
 				Assert.Equal(new[] { "tex_b", "tex_a" }, Ui.Get<ComboBox>(form, "matDiffuse").Items.Cast<string>());
 				Assert.Equal(new[] { "sh_b", "sh_a" }, Ui.Get<ComboBox>(form, "matShader").Items.Cast<string>());
 				form.Dispose();

@@ -82,7 +82,7 @@ namespace BRFEdit.Tests
 				Registry.SetValue(Key, "module", "mod");
 				Registry.SetValue(Key, "auto", "1");
 				Form1 form = Ui.Start();
-				Assert.Equal(new[] { "mat_b", "mat_a", "mat_b", "mat_a" }, Ui.Get<ComboBox>(form, "textureBox").Items.Cast<string>());
+				Assert.Equal(new[] { "mat_b", "mat_a", "mat_b", "mat_a" }, Ui.Get<ComboBox>(form, "materialBox").Items.Cast<string>());
 				Assert.Equal(4, Ui.Get<ComboBox>(form, "matDiffuse").Items.Count);
 				Assert.Equal(4, Ui.Get<ComboBox>(form, "matShader").Items.Count);
 				string info = Ui.Answer(() => Ui.Click(form, "manageResourcesToolStripMenuItem_Click"), Ui.Press("OK"))[0];
