@@ -1,11 +1,7 @@
 using System;
 using System.Drawing;
-using System.Data;
 using System.Windows.Forms;
-using System.Runtime.InteropServices;
 using Microsoft.Win32;
-using System.IO.IsolatedStorage;
-using System.IO.Compression;
 
 namespace BRFEdit
 {
@@ -75,7 +71,7 @@ namespace BRFEdit
 			}
 		}
 		
-		private unsafe void renderScene([MarshalAs(UnmanagedType.U1)] bool initIt)
+		private unsafe void renderScene(bool initIt)
 		{
 			RenderD3D9* context = this.renderContext;
 			if (context != null)
@@ -289,9 +285,8 @@ namespace BRFEdit
 			int screenY = this.Top + this.render.Top + 32;
 			if (this.lastMY <= 0)
 			{
-				int newY = this.render.Height - 5;
-				this.lastMY = newY;
-				Globals.SetCursorPos(this.lastMX + screenX, newY + screenY);
+				this.lastMY = this.render.Height - 5;
+				Globals.SetCursorPos(this.lastMX + screenX, this.lastMY + screenY);
 			}
 			else if (this.lastMY >= this.render.Height)
 			{
@@ -300,9 +295,8 @@ namespace BRFEdit
 			}
 			if (this.lastMX <= 0)
 			{
-				int newX = this.render.Width - 5;
-				this.lastMX = newX;
-				Globals.SetCursorPos(newX + screenX, this.lastMY + screenY);
+				this.lastMX = this.render.Width - 5;
+				Globals.SetCursorPos(this.lastMX + screenX, this.lastMY + screenY);
 			}
 			else if (this.lastMX >= this.render.Width)
 			{
@@ -343,7 +337,7 @@ namespace BRFEdit
 		
 		private unsafe void vScrollBar1_Scroll(object sender, EventArgs e)
 		{
-			double range = (float)(this.vScrollBar1.Maximum - this.vScrollBar1.Value) / 2.5;
+			double range = (this.vScrollBar1.Maximum - this.vScrollBar1.Value) / 2.5;
 			this.zoom = (float)(range - (this.vScrollBar1.Maximum - 20f) / 2.5);
 			this.renderContext->zoom = this.zoom;
 			this.renderScene(false);
@@ -404,8 +398,8 @@ namespace BRFEdit
 							if (ptr != null)
 							{
 								this.frameNum.Text += " - Time: ";
-								brf.SubMesh* frame = std.SubMeshList.at((std.SubMeshList*)((byte*)ptr + 100), (uint)(this.animTime.Value - 1));
-								this.frameNum.Text += *(uint*)frame;
+								brf.SubMesh* frame = std.SubMeshList.at(&ptr->frames, (uint)(this.animTime.Value - 1));
+								this.frameNum.Text += frame->time;
 							}
 						}
 					}
@@ -423,7 +417,7 @@ namespace BRFEdit
 				{
 					if (this.skelList.SelectedIndex >= 0)
 					{
-						Globals.speedCtr = (float)(10.0 / (float)this.vScrollBar2.Value + Globals.speedCtr);
+						Globals.speedCtr = (float)(10.0 / this.vScrollBar2.Value + Globals.speedCtr);
 						this.timer.Interval = 2;
 						if (Globals.speedCtr >= 1f)
 						{
@@ -457,8 +451,7 @@ namespace BRFEdit
 					this.timer.Interval = 100;
 					if (this.animTime.Value < this.animTime.Maximum)
 					{
-						int value = this.animTime.Value + 1;
-						this.animTime.Value = value;
+						this.animTime.Value = this.animTime.Value + 1;
 					}
 					else
 					{
@@ -585,8 +578,7 @@ namespace BRFEdit
 				}
 				this.animSelection.Visible = true;
 				this.animTime.Minimum = 0;
-				std.KeyframeVector* keyframes = (std.KeyframeVector*)((byte*)this.currentAnimSet + 56);
-				this.animTime.Maximum = keyframes->keys.count;
+				this.animTime.Maximum = this.currentAnimSet->translations.keys.count;
 				this.cropAnimationBtn.Text = "Crop to Selection";
 			}
 			else
@@ -601,32 +593,27 @@ namespace BRFEdit
 		
 		private void delStartBtn_Click(object sender, EventArgs e)
 		{
-			int start = this.animTime.Value;
-			this.selectStart = start;
-			int end = this.selectEnd;
-			if (end < start)
+			this.selectStart = this.animTime.Value;
+			if (this.selectEnd < this.selectStart)
 			{
-				this.selectStart = end;
+				this.selectStart = this.selectEnd;
 			}
-			double width = (double)(this.render.Width - 50);
-			this.animSelection.Left = (int)(width / (double)this.animTime.Maximum * (double)this.selectStart + 32.0);
-			double width2 = (double)(this.render.Width - 50);
-			double right = width2 / (double)this.animTime.Maximum * (double)this.selectEnd + 32.0;
-			this.animSelection.Width = (int)(right - (double)this.animSelection.Left);
+			double width = this.render.Width - 50;
+			this.animSelection.Left = (int)(width / this.animTime.Maximum * this.selectStart + 32.0);
+			double right = width / this.animTime.Maximum * this.selectEnd + 32.0;
+			this.animSelection.Width = (int)(right - this.animSelection.Left);
 		}
 		
 		private void delEndBtn_Click(object sender, EventArgs e)
 		{
-			int value = this.animTime.Value;
-			this.selectEnd = value;
-			int start = this.selectStart;
-			if (value < start)
+			this.selectEnd = this.animTime.Value;
+			if (this.selectEnd < this.selectStart)
 			{
-				this.selectEnd = start;
+				this.selectEnd = this.selectStart;
 			}
-			double width = (double)(this.render.Width - 50);
-			double right = width / (double)this.animTime.Maximum * (double)this.selectEnd + 32.0;
-			this.animSelection.Width = (int)(right - (double)this.animSelection.Left);
+			double width = this.render.Width - 50;
+			double right = width / this.animTime.Maximum * this.selectEnd + 32.0;
+			this.animSelection.Width = (int)(right - this.animSelection.Left);
 		}
 		
 		private void scaleUp_Click(object sender, EventArgs e)
@@ -648,8 +635,7 @@ namespace BRFEdit
 			this.colorDialog.Color = this.vertPaintColor.BackColor;
 			if (this.colorDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
-				System.Drawing.Color color = System.Drawing.Color.FromArgb(this.colorDialog.Color.ToArgb());
-				this.vertPaintColor.BackColor = color;
+				this.vertPaintColor.BackColor = System.Drawing.Color.FromArgb(this.colorDialog.Color.ToArgb());
 			}
 		}
 		
@@ -728,11 +714,7 @@ namespace BRFEdit
 		
 		private void setMatFlags(object sender, EventArgs e)
 		{
-			bool wasLoading = false;
-			if (this.loadingData)
-			{
-				wasLoading = true;
-			}
+			bool wasLoading = this.loadingData;
 			this.loadingData = true;
 			try
 			{
@@ -912,7 +894,7 @@ namespace BRFEdit
 			{
 				if (this.colorPick.Checked)
 				{
-					this.render.Cursor = this.pickerCursor ?? (this.pickerCursor = new System.Windows.Forms.Cursor(string.Concat(string.Concat("", new string(this._appDir)), "/editorData/picker.ico")));
+					this.render.Cursor = this.pickerCursor ?? (this.pickerCursor = new System.Windows.Forms.Cursor(new string(this._appDir) + "/editorData/picker.ico"));
 				}
 				else
 				{

@@ -464,14 +464,13 @@ namespace BRFEdit
         /// modes. Failures in the registry write, the local file, the download or the parsing are
         /// all swallowed, so a failed check shows nothing even when started from the menu.
         /// </summary>
-        private unsafe void updateCheck([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool automatic)
+        private unsafe void updateCheck(bool automatic)
         {
             try
             {
-                System.DateTime today = System.DateTime.Today;
                 // Writing under HKEY_LOCAL_MACHINE normally needs administrator rights. A failure
                 // here is ignored and the check continues.
-                Microsoft.Win32.Registry.SetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\BRFEdit", "LastUpdate", today.ToString());
+                Microsoft.Win32.Registry.SetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\BRFEdit", "LastUpdate", System.DateTime.Today.ToString());
             }
             catch(System.Exception)
             {
@@ -483,7 +482,7 @@ namespace BRFEdit
             int localVersion = 999;
             try
             {
-                using System.IO.StreamReader localReader = new System.IO.StreamReader("" + new System.String(_appDir) + "/editorData/Version.txt");
+                using System.IO.StreamReader localReader = new System.IO.StreamReader(new System.String(_appDir) + "/editorData/Version.txt");
                 if(!localReader.EndOfStream)
                     localVersion = System.Convert.ToInt32(localReader.ReadLine());
             }
@@ -529,11 +528,8 @@ namespace BRFEdit
 
         private unsafe void updateUI()
         {
-            // The colour is read as one packed ARGB int at byte offset 60 of the settings block.
-            // This offset, and the ones written into the render context below, must match the
-            // native layouts of settings and RenderD3D9.
-            System.Drawing.Color colour = System.Drawing.Color.FromArgb(*(int*)((byte*)settings + 60));
-            render.BackColor = colour;
+            // The colour is kept as one packed ARGB int.
+            render.BackColor = System.Drawing.Color.FromArgb(settings->bgCol);
 
             // backR/G/B hold the colour as 0–1 fractions, and the context gets 0–255 ints again.
             // For example, R = 128 gives about 0.502, which is multiplied by 255 and cast back to
@@ -542,10 +538,9 @@ namespace BRFEdit
             backG = (float)(render.BackColor.G / 255d);
             backB = (float)(render.BackColor.B / 255d);
 
-            RenderD3D9* context = renderContext;
-            *(int*)((byte*)context + 56) = (int)(backR * 255d);
-            *(int*)((byte*)context + 60) = (int)(backG * 255d);
-            *(int*)((byte*)context + 64) = (int)(backB * 255d);
+            renderContext->backRed = (int)(backR * 255d);
+            renderContext->backGreen = (int)(backG * 255d);
+            renderContext->backBlue = (int)(backB * 255d);
         }
 
         private void animationTree_AfterCollapse(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
@@ -555,20 +550,17 @@ namespace BRFEdit
 
         private void rotateToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            ScaleForm form = new ScaleForm(this);
-            form.Show();
+            new ScaleForm(this).Show();
         }
 
         private void translateToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            ScaleForm form = new ScaleForm(this);
-            form.Show();
+            new ScaleForm(this).Show();
         }
 
         private void paintMeshToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            bool isChecked = paintMeshToolStripMenuItem.Checked;
-            paintMode.Checked = isChecked;
+            paintMode.Checked = paintMeshToolStripMenuItem.Checked;
 
             // Called directly so the paint-mode handler runs even when paintMode already had this
             // Checked value and no change event fires.
@@ -600,18 +592,14 @@ namespace BRFEdit
 
         private void renderKeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            int next;
             // The flag mirrors e.Shift on both key down and key up. On the release of Shift
             // itself, e.Shift is already false, so the flag clears.
-            if (!e.Shift) { next = 0; } else { next = 1; }
-            Globals.shiftDown = next != 0;
+            Globals.shiftDown = e.Shift;
         }
 
         private void renderKeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            int next;
-            if (!e.Shift) { next = 0; } else { next = 1; }
-            Globals.shiftDown = next != 0;
+            Globals.shiftDown = e.Shift;
         }
 
         /// <summary>
@@ -621,34 +609,25 @@ namespace BRFEdit
         /// </summary>
         private unsafe void renderContextSelect(object sender, System.Windows.Forms.ToolStripItemClickedEventArgs e)
         {
-            System.Windows.Forms.ToolStripMenuItem colourItem = colourContextOption;
-            if(e.ClickedItem == colourItem)
+            if(e.ClickedItem == colourContextOption)
             {
-                byte colourValue = (byte)(colourItem.Checked ? 0 : 1);
-                RenderD3D9* context = renderContext;
-                *((byte*)context + 4) = colourValue;
-                Globals.updateRenderer(context);
+                renderContext->colour = (byte)(colourContextOption.Checked ? 0 : 1);
+                Globals.updateRenderer(renderContext);
             }
 
-            System.Windows.Forms.ToolStripMenuItem lightingItem = lightingContextOption;
-            if(e.ClickedItem == lightingItem)
+            if(e.ClickedItem == lightingContextOption)
             {
-                byte lightingValue = (byte)(lightingItem.Checked ? 0 : 1);
-                *((byte*)renderContext + 5) = lightingValue;
+                renderContext->lighting = (byte)(lightingContextOption.Checked ? 0 : 1);
             }
 
-            System.Windows.Forms.ToolStripMenuItem wireframeItem = wireframeContextOption;
-            if(e.ClickedItem == wireframeItem)
+            if(e.ClickedItem == wireframeContextOption)
             {
-                byte wireframeValue = (byte)(wireframeItem.Checked ? 0 : 1);
-                *((byte*)renderContext + 6) = wireframeValue;
+                renderContext->wireframe = (byte)(wireframeContextOption.Checked ? 0 : 1);
             }
 
-            System.Windows.Forms.ToolStripMenuItem texturingItem = texturingContextOption;
-            if(e.ClickedItem == texturingItem)
+            if(e.ClickedItem == texturingContextOption)
             {
-                byte texturingValue = (byte)(texturingItem.Checked ? 0 : 1);
-                *((byte*)renderContext + 7) = texturingValue;
+                renderContext->texturing = (byte)(texturingContextOption.Checked ? 0 : 1);
             }
 
             renderScene(false);
@@ -662,8 +641,7 @@ namespace BRFEdit
             {
                 // The context stores a zero-based frame while the slider is one-based, so Value 1
                 // stores 0. Globals.animateSkeleton still receives the unadjusted Value.
-                int frame = animTime.Value - 1;
-                *(int*)((byte*)renderContext + 52) = frame;
+                renderContext->frame = animTime.Value - 1;
 
                 brf.Skeleton* skeleton = (brf.Skeleton*)Globals.getResource(currentSkeletons, skelList.SelectedIndex);
                 Globals.animateSkeleton(renderContext, animTime.Value, skeleton, currentAnimSet);
@@ -679,8 +657,7 @@ namespace BRFEdit
         /// </summary>
         private unsafe void toggleShaders(object sender, System.EventArgs e)
         {
-            bool enabled = toggleShadersToolStripMenuItem.Checked;
-            Globals.shadersOn = enabled;
+            Globals.shadersOn = toggleShadersToolStripMenuItem.Checked;
 
             if(Globals.shadersOn)
             {
@@ -697,22 +674,20 @@ namespace BRFEdit
         }
 
         /// <summary>
-        /// _axisFlipped and the bool at offset 9 of the render context are set from the same check
-        /// state, so the form and the context agree.
+        /// _axisFlipped and the render context's flippedAxis are set from the same check state, so
+        /// the form and the context agree.
         /// </summary>
         private unsafe void flipAxisChk_CheckedChanged(object sender, System.EventArgs e)
         {
             _axisFlipped = flipAxisChk.Checked;
-            bool flipped = flipAxisChk.Checked;
-            RenderD3D9* context = renderContext;
-            *(bool*)((byte*)context + 9) = flipped;
+            renderContext->flippedAxis = flipAxisChk.Checked;
         }
 
         /// <summary>
         /// DisposeComponents runs inside try so that base.Dispose(true) still runs if it throws.
         /// When disposing is false, only the base class is disposed.
         /// </summary>
-        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
+        protected override void Dispose(bool disposing)
         {
             if(disposing)
             {

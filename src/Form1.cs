@@ -2,7 +2,6 @@ namespace BRFEdit {
 	using System;
 	using System.ComponentModel;
 	using System.Windows.Forms;
-	using C = Microsoft.VisualC;
 	using System.Collections.Generic;
 
 	public unsafe partial class Form1 : System.Windows.Forms.Form {
@@ -50,10 +49,8 @@ namespace BRFEdit {
 			cropAnim = false;
 			// Globals.@new is asked for 0x24 (36) bytes for the undo stack. Only its first int is
 			// set here, to 0.
-			UndoStack* tmpUndoStack = (UndoStack*)Globals.@new(0x24u);
-
-			undoStack = tmpUndoStack;
-			*(int*)tmpUndoStack = 0;
+			undoStack = (UndoStack*)Globals.@new(0x24u);
+			*(int*)undoStack = 0;
 			clipBoard = (ClipBoard*)Globals.@new(0x10u);
 			valForm = new ValueForm();
 		}
@@ -94,10 +91,8 @@ namespace BRFEdit {
 				initEditor();
 				loadForm.moveBar(70f);
 				int num = 0;
-				int i = 1;
 				// Arguments are handled in order. A name ending in ".brf" is loaded, "-f" starts a
-				// mesh search, and anything else is imported. i always equals num + 1, because
-				// both start one apart and every step advances them together.
+				// mesh search, and anything else is imported.
 				while(num < fileArray.Length) {
 					string text = fileArray[num];
 					// EndsWith is case-sensitive here, so a name ending in ".BRF" falls through to
@@ -107,27 +102,23 @@ namespace BRFEdit {
 					}
 					else if(text.Equals("-f")) {
 						num = num + 1;
-						i = i + 1;
 						int count = fileArray.Length;
 						// The three-argument search needs fileArray[num + 2] to exist. Otherwise
 						// the two-argument search runs if one more argument follows. If fewer than
 						// two arguments follow "-f", no search runs.
 						if(num + 2 < count && count > 3) {
-							findMesh(fileArray[num], fileArray[i], fileArray[num + 2]);
+							findMesh(fileArray[num], fileArray[num + 1], fileArray[num + 2]);
 							num = num + 1;
-							i = i + 1;
 						}
 						else if(num + 1 < count) {
-							findMesh(fileArray[num], fileArray[i]);
+							findMesh(fileArray[num], fileArray[num + 1]);
 						}
 						num = num + 1;
-						i = i + 1;
 					}
 					else {
 						doImport(text);
 					}
 					num = num + 1;
-					i = i + 1;
 				}
 				loadForm.moveBar(90f);
 				updateInterface();
@@ -136,9 +127,8 @@ namespace BRFEdit {
 				// constructors end this way, so the progress window never outlives construction.
 				loadForm.Close();
 				updateMaterialList(false);
-				LoadingForm loadingForm = loadForm;
-				if(loadingForm != null) {
-					loadingForm.Dispose();
+				if(loadForm != null) {
+					loadForm.Dispose();
 				}
 				constructed = true;
 			}
@@ -169,9 +159,8 @@ namespace BRFEdit {
 				initEditor();
 				loadForm.moveBar(100f);
 				loadForm.Close();
-				LoadingForm loadingForm = loadForm;
-				if(loadingForm != null) {
-					loadingForm.Dispose();
+				if(loadForm != null) {
+					loadForm.Dispose();
 				}
 				constructed = true;
 			}

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace BRFEdit
@@ -49,7 +48,7 @@ namespace BRFEdit
 		/// The horse flag only presets the radio button. The user's final choice, combined with the
 		/// custom skeleton box, decides the result.
 		/// </summary>
-		public static ExportResult Prompt([MarshalAs(UnmanagedType.U1)] bool horse)
+		public static ExportResult Prompt(bool horse)
 		{
 			using SMDExport dialog = new SMDExport();
 			if (horse)
@@ -183,7 +182,7 @@ namespace BRFEdit
 			ResumeLayout(performLayout: false);
 		}
 
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
 			{

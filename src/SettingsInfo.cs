@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 
 namespace BRFEdit
 {
-	/// <summary>The editor's settings in native memory; the background colour is read at byte +60.</summary>
+	/// <summary>The editor's settings in native memory; the background colour lies at byte +60.</summary>
 	[StructLayout(LayoutKind.Explicit, Size = 64)]
 	public struct SettingsInfo
 	{

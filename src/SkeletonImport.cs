@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Drawing;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace BRFEdit
@@ -242,7 +241,7 @@ namespace BRFEdit
 			PerformLayout();
 		}
 
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
 			{

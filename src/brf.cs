@@ -64,7 +64,7 @@ namespace brf
 
 	public struct Face { public int a, b, c; }
 
-	/// <summary>A mesh; the form code reads its extra frames at byte +100.</summary>
+	/// <summary>A mesh; its extra frames lie at byte +100, as in the native layout.</summary>
 	[StructLayout(LayoutKind.Sequential, Pack = 4)]
 	public unsafe struct Mesh
 	{
@@ -108,7 +108,7 @@ namespace brf
 		public Vec3 t;
 	}
 
-	/// <summary>A skeleton animation; the form code reads its translation keys at byte +56.</summary>
+	/// <summary>A skeleton animation; its translation keys lie at byte +56, as in the native layout.</summary>
 	[StructLayout(LayoutKind.Sequential, Pack = 4)]
 	public unsafe struct SkeletonAnim
 	{

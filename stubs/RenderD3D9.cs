@@ -6,7 +6,7 @@ namespace BRFEdit
 	/// <summary>
 	/// Stand-in for the Direct3D 9 renderer, which is not rebuilt here. It keeps the state that
 	/// the editor writes into it (options, background, frame, zoom, view angles, the display list,
-	/// the animated skeleton) at the byte offsets the form code uses, and draws nothing: draw()
+	/// the animated skeleton) at the native renderer's byte offsets, and draws nothing: draw()
 	/// only counts frames.
 	/// </summary>
 	[StructLayout(LayoutKind.Explicit, Size = 160)]
