@@ -199,7 +199,7 @@ namespace BRFEdit
 			this.shaderGrid.AllowUserToAddRows = false;
 			this.shaderGrid.ReadOnly = true;
 			this.shaderGrid.RowHeadersVisible = false;
-			this.shaderGrid.CellContentClick += dataGridView1_CellContentClick;
+			this.shaderGrid.CellContentClick += shaderGrid_CellContentClick;
 
 			this.skelPanel = place(this, new Panel(), "skelPanel", 242, 58, 186, 560);
 			label(skelPanel, 4, 8, "Name");
@@ -228,7 +228,7 @@ namespace BRFEdit
 			this.selectedRotAxis.SelectedIndexChanged += selectedRotAxis_SelectedIndexChanged;
 			this.boneRotation.KeyUp += setBoneRotation;
 			this.boneRotationBar.Scroll += boneRotationBar_Scroll;
-			this.animationTree.BeforeCollapse += animationTree_AfterCollapse;
+			this.animationTree.BeforeCollapse += animationTree_BeforeCollapse;
 
 			foreach (Button b in new Button[] { set_btn, setMat, setShader, set_col, setSkel })
 			{

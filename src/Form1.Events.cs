@@ -512,7 +512,7 @@ namespace BRFEdit
 			this.Text = this.verString;
 		}
 		
-		private void dataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
+		private void shaderGrid_CellContentClick(object sender, DataGridViewCellEventArgs e)
 		{
 		}
 		

@@ -543,7 +543,7 @@ namespace BRFEdit
             renderContext->backBlue = (int)(backB * 255d);
         }
 
-        private void animationTree_AfterCollapse(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
+        private void animationTree_BeforeCollapse(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
         {
             collapsing = true;
         }
