@@ -441,8 +441,7 @@ namespace BRFEdit
 							}
 							this.frameNum.Text += this.animTime.Value;
 						}
-						brf.Skeleton* skeleton = (brf.Skeleton*)brf.ResourceCollection.get(this.currentSkeletons, this.skelList.SelectedIndex);
-						this.renderContext->animateSkeleton(this.animTime.Value + Globals.speedCtr, skeleton, this.currentAnimSet);
+						this.renderContext->animateSkeleton(this.animTime.Value + Globals.speedCtr, this.selectedSkeleton(), this.currentAnimSet);
 						this.renderScene(false);
 					}
 				}

@@ -640,11 +640,10 @@ namespace BRFEdit
             if(!play_btn.Visible || !play_btn.Checked || animTime.Maximum <= 50)
             {
                 // The context stores a zero-based frame while the slider is one-based, so Value 1
-                // stores 0. Globals.animateSkeleton still receives the unadjusted Value.
+                // stores 0. The skeleton is still animated at the unadjusted Value.
                 renderContext->frame = animTime.Value - 1;
 
-                brf.Skeleton* skeleton = (brf.Skeleton*)Globals.getResource(currentSkeletons, skelList.SelectedIndex);
-                Globals.animateSkeleton(renderContext, animTime.Value, skeleton, currentAnimSet);
+                renderContext->animateSkeleton(animTime.Value, selectedSkeleton(), currentAnimSet);
 
                 renderScene(false);
             }

@@ -45,11 +45,6 @@ namespace BRFEdit
 			Marshal.FreeHGlobal((IntPtr)p);
 		}
 
-		public static void* getResource(brf.ResourceCollection* c, int i)
-		{
-			return brf.ResourceCollection.get(c, i);
-		}
-
 		/// <summary>Swaps items a and b of a collection.</summary>
 		public static void swapResources(brf.ResourceCollection* c, int a, int b)
 		{
@@ -67,11 +62,6 @@ namespace BRFEdit
 		public static void updateRenderer(RenderD3D9* r)
 		{
 			r->effect = shadersOn ? shaderEffect : null;
-		}
-
-		public static void animateSkeleton(RenderD3D9* r, int time, brf.Skeleton* skeleton, brf.SkeletonAnim* anim)
-		{
-			r->animateSkeleton(time, skeleton, anim);
 		}
 	}
 }

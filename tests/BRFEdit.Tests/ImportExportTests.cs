@@ -42,8 +42,8 @@ namespace BRFEdit.Tests
 					Ui.Answer(() => Ui.Click(form, "import_Click"), Ui.Choose(obj, "Open"));
 					Assert.Equal(new[] { "cube" }, Ui.Items(form, "meshList"));
 					brf.ResourceCollection*[] lists = Saved(form, Path.Combine(dir, "swapped.brf"));
-					Assert.Equal(new[] { 4, 4, 2 }, Counts((brf.Mesh*)Globals.getResource(lists[3], 0)));
-					Assert.Equal(2f, ((brf.Mesh*)Globals.getResource(lists[3], 0))->positions.data[2].z);
+					Assert.Equal(new[] { 4, 4, 2 }, Counts((brf.Mesh*)brf.ResourceCollection.get(lists[3], 0)));
+					Assert.Equal(2f, ((brf.Mesh*)brf.ResourceCollection.get(lists[3], 0))->positions.data[2].z);
 					brf.Brf.free(lists);
 					form.Dispose();
 				}
@@ -128,12 +128,12 @@ namespace BRFEdit.Tests
 				int[][] shapes = { new[] { 3, 2 }, new[] { 3, 2 }, new[] { 2, 3 } };
 				for (int i = 0; i < 3; i++)
 				{
-					brf.SkeletonAnim* anim = (brf.SkeletonAnim*)Globals.getResource(lists[5], i == 0 ? 1 : i + 1);
+					brf.SkeletonAnim* anim = (brf.SkeletonAnim*)brf.ResourceCollection.get(lists[5], i == 0 ? 1 : i + 1);
 					Assert.Equal(shapes[i], new[] { anim->boneKeys.count, anim->translations.keys.count });
 				}
-				brf.SkeletonAnim* walk = (brf.SkeletonAnim*)Globals.getResource(lists[5], 3);
+				brf.SkeletonAnim* walk = (brf.SkeletonAnim*)brf.ResourceCollection.get(lists[5], 3);
 				Assert.Equal(new[] { "walk", "5", "0.7071" }, new[] { walk->name.ToString(), walk->translations.keys.data[1].t.x.ToString(), walk->boneKeys.data[0].data[1].rotation.z.ToString("0.0000") });
-				brf.Skeleton* skeleton = (brf.Skeleton*)Globals.getResource(lists[4], 2);
+				brf.Skeleton* skeleton = (brf.Skeleton*)brf.ResourceCollection.get(lists[4], 2);
 				Assert.Equal(new[] { "walk", "arm", "0", "1" }, new[] { skeleton->name.ToString(), skeleton->bones.data[1].name.ToString(), skeleton->bones.data[1].parent.ToString(), skeleton->bones.data[1].t.x.ToString() });
 				brf.Brf.free(lists);
 				form.Dispose();
@@ -163,9 +163,9 @@ namespace BRFEdit.Tests
 				Assert.Equal(new[] { "a.brf", "out.smd", "out0.obj", "out3.obj" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n));
 				Ui.Answer(() => Ui.Call(form, "doImport", Path.Combine(dir, "out.smd")), Ui.Press("Import"));
 				brf.ResourceCollection*[] lists = Saved(form, Path.Combine(dir, "a.brf"));
-				Assert.Equal(Counts((brf.Mesh*)Globals.getResource(lists[3], 1)), Counts((brf.Mesh*)Globals.getResource(lists[3], 2)));
-				Assert.Equal(new[] { 7, 7, 3 }, Counts((brf.Mesh*)Globals.getResource(lists[3], 3)));
-				brf.SkeletonAnim* anim = (brf.SkeletonAnim*)Globals.getResource(lists[5], 2);
+				Assert.Equal(Counts((brf.Mesh*)brf.ResourceCollection.get(lists[3], 1)), Counts((brf.Mesh*)brf.ResourceCollection.get(lists[3], 2)));
+				Assert.Equal(new[] { 7, 7, 3 }, Counts((brf.Mesh*)brf.ResourceCollection.get(lists[3], 3)));
+				brf.SkeletonAnim* anim = (brf.SkeletonAnim*)brf.ResourceCollection.get(lists[5], 2);
 				Assert.Equal(new[] { 3, 5 }, new[] { anim->boneKeys.count, anim->translations.keys.count });
 				brf.Brf.free(lists);
 				form.Dispose();

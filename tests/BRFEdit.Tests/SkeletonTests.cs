@@ -105,7 +105,7 @@ namespace BRFEdit.Tests
 		{
 			Ui.Click(form, "save_btn_Click");
 			brf.ResourceCollection*[] lists = brf.Brf.read(path);
-			float* rows = skeleton == 0 ? &((brf.SkeletonAnim*)Globals.getResource(lists[5], 1))->boneKeys.data[1].data[1].rotation.x : &((brf.Skeleton*)Globals.getResource(lists[4], skeleton))->bones.data[1].x.x;
+			float* rows = skeleton == 0 ? &((brf.SkeletonAnim*)brf.ResourceCollection.get(lists[5], 1))->boneKeys.data[1].data[1].rotation.x : &((brf.Skeleton*)brf.ResourceCollection.get(lists[4], skeleton))->bones.data[1].x.x;
 			float[] rotation = new float[skeleton == 0 ? 4 : 9];
 			for (int i = 0; i < rotation.Length; i++)
 			{

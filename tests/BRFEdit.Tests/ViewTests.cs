@@ -38,7 +38,7 @@ namespace BRFEdit.Tests
 				dialog.Close();
 				Ui.Click(form, "save_btn_Click");
 				brf.ResourceCollection*[] lists = brf.Brf.read(path);
-				brf.Mesh* mesh = (brf.Mesh*)Globals.getResource(lists[3], 1);
+				brf.Mesh* mesh = (brf.Mesh*)brf.ResourceCollection.get(lists[3], 1);
 				foreach (brf.Vec3 v in new[] { mesh->positions.data[1], mesh->frames.frames.data[0].positions.data[1] })
 				{
 					Assert.Equal(new[] { 1f, 4f, 0f }, new[] { v.x, v.y, v.z }.Select(f => (float)System.Math.Round(f, 4)));
